@@ -325,9 +325,9 @@ public class MainMenu : MonoBehaviour {
                                             LeanTween.moveX(goSelectPack, -1536, 0.5f).setEase(LeanTweenType.easeOutQuad);
                                             mode = 1;
                                             openPackLevels();
-                                            currentButton = "";
-                                            ButtonStatus(hit.collider.gameObject, true);                                        
                                         }
+                                        currentButton = "";
+                                        ButtonStatus(hit.collider.gameObject, true);                                        
                                     }
                                 }
                             } else {
@@ -363,10 +363,10 @@ public class MainMenu : MonoBehaviour {
                                         } else {
                                             LeanTween.moveX(goSelectLevel, -1536, 0.5f).setEase(LeanTweenType.easeOutQuad);
                                             mode = 2;
-                                            currentButton = "";
-                                            ButtonStatus(hit.collider.gameObject, true);
                                             goLabelLevelDiff.GetComponent<tk2dSprite>().SetSprite("b" + currentLevel);
                                         }
+                                        currentButton = "";
+                                        ButtonStatus(hit.collider.gameObject, true);
                                     }
                                 }
                             } else {
