@@ -149,17 +149,18 @@ namespace UnityEngine {
         }
 
         public Ray ScreenPointToRay(Vector3 position) {
-            return new Ray(new Vector3(position.x, position.y, transform.position.z), new Vector3(0, 0, 1));
+            return new Ray(new Vector3(position.x, position.y, transform.position.z));
         }
     }
 
+    /// <summary>
+    /// Always looks along +z, into the screen.
+    /// </summary>
     public struct Ray {
         public Vector3 origin;
-        public Vector3 direction;
 
-        public Ray(Vector3 origin, Vector3 direction) {
+        public Ray(Vector3 origin) {
             this.origin = origin;
-            this.direction = direction;
         }
     }
 
