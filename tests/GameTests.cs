@@ -3,10 +3,15 @@ using UnityEngine;
 using Xunit;
 
 public class GameTests : Play {
+    /// <summary>
+    /// Pack 1 level 1 as it is laid out at the start of a game.
+    /// </summary>
+    private static readonly string[] LevelOne = new[] { "BlackPehota(Clone) (0, 550)", "WhitePehota(Clone) (-110, -550)", "WhitePehota(Clone) (110, -550)" };
+
     [Fact]
     public void DifficultyBuildsTheLevelOfThePack() {
         StartGame(1, 1, "Easy");
-        Assert.Equal(new[] { "BlackPehota(Clone) (0, 550)", "WhitePehota(Clone) (-110, -550)", "WhitePehota(Clone) (110, -550)" }, Pieces());
+        Assert.Equal(LevelOne, Pieces());
         Assert.Equal("Field", Sprite("goMainSceneField"));
         Assert.Equal("gameplay_bg", Sprite("goMainSceneBackground"));
         Assert.Equal("1", Sprite("goLabelLevel"));
@@ -185,7 +190,7 @@ public class GameTests : Play {
         FlickHint();
         Run("click ButtonReplay", "wait 20");
         Assert.Equal(-1536, Position("goFinalWindow").x);
-        Assert.Equal(new[] { "BlackPehota(Clone) (0, 550)", "WhitePehota(Clone) (-110, -550)", "WhitePehota(Clone) (110, -550)" }, Pieces());
+        Assert.Equal(LevelOne, Pieces());
         Run("key Escape", "wait 20");
         Assert.Equal(0, Position("goMainMenu").x);
         Assert.Equal(0, Position("goSelectPack").x);
