@@ -561,11 +561,14 @@ public class MainMenu : MonoBehaviour {
                         }
                     }
                     // A drag becomes a flick only after the pointer has moved at least one piece
-                    // radius (90 units) from where it was pressed. Until then timerStart stays 0.
+                    // radius (90 units) from where it was pressed. Until then timerStart stays 0,
+                    // and a release before that lets go of the piece.
                     if (!moveCheckers && drag && timerStart == 0) {
                         ray = Camera.mainCamera.ScreenPointToRay(Input.mousePosition);
                         if ((screenPoint.x - ray.origin.x) * (screenPoint.x - ray.origin.x) + (screenPoint.y - ray.origin.y) * (screenPoint.y - ray.origin.y) >= (0 + RADIUSCHECKER) * (0 + RADIUSCHECKER)) {
                             timerStart = Time.realtimeSinceStartup;
+                        } else if (Input.GetKeyUp(KeyCode.Mouse0)) {
+                            drag = false;
                         }
                     }
                     // The velocity is the pointer displacement divided by the elapsed time,

@@ -45,7 +45,7 @@ public class GameTests : Play {
     [Fact]
     public void ShortDragAndPressAwayLaunchNothing() {
         StartGame(1, 1, "Easy");
-        Run("down 400 0", "up 400 0", "down 110 -550", "move 110 -480", "up 110 -480", "wait 30");
+        Run("down 400 0", "up 400 0", "down 110 -550", "move 110 -480", "up 110 -480", "wait 30", "move 110 -200", "wait 30");
         Assert.Equal(1, output.ToString().Split("checker: ").Length - 1);
         Assert.DoesNotContain("checker out", output.ToString());
         Assert.Equal("WhitePehota(Clone) (110, -550)", Pieces()[2]);
