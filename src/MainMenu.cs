@@ -529,7 +529,7 @@ public class MainMenu : MonoBehaviour {
                             projectorBool = false;
                             // x = 2000 parks the aim projector off screen. It spins at 120° per
                             // second while shown.
-                            goProjector.transform.position = new Vector3(2000, 0, 0.5f); ;
+                            goProjector.transform.position = new Vector3(2000, 0, 0.5f);
                         }
                     }
 
@@ -565,7 +565,7 @@ public class MainMenu : MonoBehaviour {
                     // and a release before that lets go of the piece.
                     if (!moveCheckers && drag && timerStart == 0) {
                         ray = Camera.mainCamera.ScreenPointToRay(Input.mousePosition);
-                        if ((screenPoint.x - ray.origin.x) * (screenPoint.x - ray.origin.x) + (screenPoint.y - ray.origin.y) * (screenPoint.y - ray.origin.y) >= (0 + RADIUSCHECKER) * (0 + RADIUSCHECKER)) {
+                        if ((screenPoint.x - ray.origin.x) * (screenPoint.x - ray.origin.x) + (screenPoint.y - ray.origin.y) * (screenPoint.y - ray.origin.y) >= RADIUSCHECKER * RADIUSCHECKER) {
                             timerStart = Time.realtimeSinceStartup;
                         } else if (Input.GetKeyUp(KeyCode.Mouse0)) {
                             drag = false;
