@@ -805,7 +805,7 @@ public class MainMenu : MonoBehaviour {
                             if (currentSurface==1) {
                                 mult = 2;
                             }
-                            bool _bool = false;
+                            bool gameOver = false;
                             for (int x = 0; x < checkers_length; x++) {
                                 if (!checkers_bool[x]) {
                                     continue;
@@ -821,24 +821,24 @@ public class MainMenu : MonoBehaviour {
                             // After any of these, no new turn is started.
                             if (current_player_checkers_count==0 && other_player_checkers_count==0) {
                                 Debug.Log("ZERO!!!!");
-                                _bool = true;
+                                gameOver = true;
                                 ShowFinalWindow(0);
                             } else {
                                 if (other_player_checkers_count==0) {
                                     Debug.Log("WIN HUMAN!!!!");
-                                    _bool = true;
+                                    gameOver = true;
                                     ShowFinalWindow(1);
                                 }
                                 if (current_player_checkers_count==0) {
                                     Debug.Log("WIN NPC!!!!");
-                                    _bool = true;
+                                    gameOver = true;
                                     ShowFinalWindow(2);
                                 }
                             }
 
                             // After the player's shot settles, the computer plays at once. After
                             // the computer's shot settles, control returns to the player.
-                            if (player_active==1 && !_bool) {
+                            if (player_active==1 && !gameOver) {
                                 player_active = 2;
                                 // The computer tries random shots and keeps the best one. The
                                 // number of tries is live computer pieces × 5 × the difficulty
@@ -945,7 +945,7 @@ public class MainMenu : MonoBehaviour {
                                 Debug.Log("start npc " + npc_max_checkers + ":" + checkers_vector[npc_max_checkers].x + ":" + checkers_vector[npc_max_checkers].y);
                                 Debug.Log("start npc " + rank_npc + ":" + checkers_vector[npc_max_checkers].x + ":" + checkers_vector[npc_max_checkers].y);
                                 moveCheckers = true;
-                            } else if (!_bool) {
+                            } else if (!gameOver) {
                                 player_active = 1;
                             }
                         }
