@@ -652,19 +652,19 @@ public class MainMenu : MonoBehaviour {
                                     // of their centres. Each ends exactly one radius from that
                                     // point, so the two centres finish 180 units apart and the
                                     // same contact is not detected again on the next step.
-                                    float distX = (centerX + checkersX[y]) / 2;
-                                    float distY = (centerY + checkersY[y]) / 2;
+                                    float midX = (centerX + checkersX[y]) / 2;
+                                    float midY = (centerY + checkersY[y]) / 2;
 
                                     // The cached X/Y arrays and the transform are both written
                                     // here. The overlap tests for later pieces read
                                     // checkersX/checkersY, so the two must agree.
-                                    checkersX[x] = distX - ox * r1;
-                                    checkersY[x] = distY - oy * r1;
-                                    checkers[x].transform.position = new Vector3(distX - ox * r1, distY - oy * r1, -0.2f);
+                                    checkersX[x] = midX - ox * r1;
+                                    checkersY[x] = midY - oy * r1;
+                                    checkers[x].transform.position = new Vector3(midX - ox * r1, midY - oy * r1, -0.2f);
 
-                                    checkersX[y] = distX + ox * r2;
-                                    checkersY[y] = distY + oy * r2;
-                                    checkers[y].transform.position = new Vector3(distX + ox * r2, distY + oy * r2, -0.2f);
+                                    checkersX[y] = midX + ox * r2;
+                                    checkersY[y] = midY + oy * r2;
+                                    checkers[y].transform.position = new Vector3(midX + ox * r2, midY + oy * r2, -0.2f);
 
 
 
@@ -1011,16 +1011,16 @@ public class MainMenu : MonoBehaviour {
                         float ox = dx / l;
                         float oy = dy / l;
 
-                        float distX = (centerX + npc_checkersX[y]) / 2;
-                        float distY = (centerY + npc_checkersY[y]) / 2;
+                        float midX = (centerX + npc_checkersX[y]) / 2;
+                        float midY = (centerY + npc_checkersY[y]) / 2;
 
-                        npc_checkersX[x] = distX - ox * r1;
-                        npc_checkersY[x] = distY - oy * r1;
-                        npc_checkers[x] = new Vector2(distX - ox * r1, distY - oy * r1);
+                        npc_checkersX[x] = midX - ox * r1;
+                        npc_checkersY[x] = midY - oy * r1;
+                        npc_checkers[x] = new Vector2(midX - ox * r1, midY - oy * r1);
 
-                        npc_checkersX[y] = distX + ox * r2;
-                        npc_checkersY[y] = distY + oy * r2;
-                        npc_checkers[y] = new Vector2(distX + ox * r2, distY + oy * r2);
+                        npc_checkersX[y] = midX + ox * r2;
+                        npc_checkersY[y] = midY + oy * r2;
+                        npc_checkers[y] = new Vector2(midX + ox * r2, midY + oy * r2);
 
                         float p = (npc_checkers_vector[x].x - npc_checkers_vector[y].x) * ox
                                  + (npc_checkers_vector[x].y - npc_checkers_vector[y].y) * oy;
