@@ -904,7 +904,7 @@ public class MainMenu : MonoBehaviour {
                                     // The launch velocity is copied before StartNPC changes
                                     // npc_checkers_vector during the simulation. The copy is what
                                     // gets replayed for real if this trial wins.
-                                    Vector2 target = new Vector2(npc_checkers_vector[npc_current_checkers].x, npc_checkers_vector[npc_current_checkers].y);
+                                    Vector2 launchVector = new Vector2(npc_checkers_vector[npc_current_checkers].x, npc_checkers_vector[npc_current_checkers].y);
                                     StartNPC();
 
                                     // Easy scores only the number of contacts with player pieces.
@@ -926,7 +926,7 @@ public class MainMenu : MonoBehaviour {
                                         npc_max_npc_kick = npc_current_npc_kick;
                                         npc_max_checkers = npc_current_checkers;
                                         npc_max_coll = npc_current_coll;
-                                        npc_max_vector = new Vector2(target.x, target.y);
+                                        npc_max_vector = new Vector2(launchVector.x, launchVector.y);
                                         // Below hard, a newly best shot may be made inaccurate.
                                         // Random.Range(0, 100) > 25 gives 74% on easy, and > 50
                                         // gives 49% on medium. The integer jitter of -50..49 is
