@@ -1145,11 +1145,11 @@ public class MainMenu : MonoBehaviour {
         }
 
         // currentLevel is 1-based, and levels is filled by FullLevels for the current pack.
-        int[,] levelPoss = levels[currentLevel - 1];
+        int[,] layout = levels[currentLevel - 1];
 
         // Each level row holds four ints: x, y, team (1 player, 2 computer) and type (1, 2 or 3).
         // So Length / 4 is the piece count.
-        checkers_length = levelPoss.Length / 4;
+        checkers_length = layout.Length / 4;
         checkers_player_count = 0;
         checkers_npc_count = 0;
         checkers = new GameObject[checkers_length];
@@ -1175,10 +1175,10 @@ public class MainMenu : MonoBehaviour {
 
             
 
-            checkersX[x] = levelPoss[x, 0];
-            checkersY[x] = levelPoss[x, 1];            
-            checkersTeam[x] = levelPoss[x, 2];
-            checkersType[x] = levelPoss[x, 3];
+            checkersX[x] = layout[x, 0];
+            checkersY[x] = layout[x, 1];            
+            checkersTeam[x] = layout[x, 2];
+            checkersType[x] = layout[x, 3];
             // Masses are 1, 2 and 6 for types 1, 2 and 3. Any other type value leaves the slot
             // without an object.
             if (checkersType[x] == 1) {
