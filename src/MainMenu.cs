@@ -766,21 +766,21 @@ public class MainMenu : MonoBehaviour {
                                 }
 
                                 if (scream == 1) {
-                                    int rand = 0;
+                                    int source = 0;
                                     if (checkersType[x] == 1) {
                                         // Range(0, 2) on ints returns 0 or 1, so infantry uses
                                         // audio source 1 or 2, type 2 uses 3 and type 3 uses 4.
                                         // The tk2dCamera object needs at least five AudioSource
                                         // components.
-                                        rand = 1 + UnityEngine.Random.Range(0, 2);
+                                        source = 1 + UnityEngine.Random.Range(0, 2);
                                     }
                                     if (checkersType[x] == 2) {
-                                        rand = 3;
+                                        source = 3;
                                     }
                                     if (checkersType[x] == 3) {
-                                        rand = 4;
+                                        source = 4;
                                     }
-                                    AudioSource au = GameObject.Find("tk2dCamera").GetComponents<AudioSource>()[rand];
+                                    AudioSource au = GameObject.Find("tk2dCamera").GetComponents<AudioSource>()[source];
                                     au.PlayOneShot(au.clip);
                                 }
 
